@@ -158,6 +158,7 @@ public class GameManager : MonoBehaviour
                 stageRefs[i].dotsParent.parent.parent.gameObject.SetActive(true);
                 stageRefs[i].playButton.gameObject.SetActive(true);
                 stageRefs[i].playButton.onClick.AddListener(() => { ClickPlay(); });
+                stageRefs[i].snap.OnSelectionPageChangedEvent.AddListener(levelChanged);
 
                 // The snap positions are applied again after layout has settled. See
                 // WaitForInitSnap.
@@ -173,6 +174,7 @@ public class GameManager : MonoBehaviour
                 stageRefs[i].dotsParent.parent.parent.gameObject.SetActive(true);
                 stageRefs[i].playButton.gameObject.SetActive(true);
                 stageRefs[i].playButton.onClick.AddListener(() => { ClickPlay(); });
+                stageRefs[i].snap.OnSelectionPageChangedEvent.AddListener(levelChanged);
             }
             else if (_currentStage < i)
             {
@@ -182,8 +184,9 @@ public class GameManager : MonoBehaviour
                 stageRefs[i].lockedArea.transform.GetChild(0).GetComponent<Text>().text = ((i * 10) + 1).ToString() + "-" + ((i * 10) + 10).ToString();
             }
         }
-        // If _currentLevel is at or past totalStages*10, _currentStage is out of range here.
-        stageRefs[_currentStage].snap.GoToScreen(levelInStage);
+        // Past the last stage there is no stage page to move; the max-level window shows instead.
+        if (_currentStage < totalStages)
+            stageRefs[_currentStage].snap.GoToScreen(levelInStage);
     }
 
     void EnableMaxLevelWindow()

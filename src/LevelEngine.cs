@@ -156,6 +156,8 @@ public class LevelEngine : MonoBehaviour {
 		if(FirebaseDataManager.instance != null) {
 
 			mazeManagerScript = FirebaseDataManager.instance.GetComponent<mazeManager>();
+			// The level's own time plus 10 s for each point of the selected skin's first stat.
+			timeLimit = mazeManagerScript.levelTime + FirebaseDataManager.instance.stats[0] * 10;
 
 			// A regular maze is built unless both conditions for the bonus level hold; only the
 			// bonus branch sets isBonusLevel, which LevelIntro uses to pick its texts.
@@ -211,6 +213,7 @@ public class LevelEngine : MonoBehaviour {
 				PlayerPrefs.SetInt ("lastLevelStarted", currentLevel);
 			} else {
 				FirebaseAnalytics.LogEvent ("Level_Reload", new Parameter("Level", currentLevel));
+				PlayerPrefs.SetInt("restarts", ++difficulty.currentRestarts);
 			}
 
 		} else {
@@ -655,7 +658,7 @@ public class LevelEngine : MonoBehaviour {
 	}
 
 	public void LevelDone() {
-		
+		LevelEnded = true;
 		levelDoneText.text = LanguageManager.Instance.GetTextValue("TXT_Level") + " " + (currentLevel + 1) + " " + LanguageManager.Instance.GetTextValue("TXT_Compl");
 
 		StartCoroutine(WaitForBallDisableCam());
