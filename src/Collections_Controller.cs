@@ -62,7 +62,7 @@ using UnityEngine.UI;
      private void Start() {
 
          currentFragments = PlayerPrefs.GetInt("medals");
-         unlockedItems = PlayerPrefs.GetInt("unlockedItems");
+         unlockedItems = PlayerPrefs.GetInt("unlockedItems", 1);
          selectedItem = PlayerPrefs.GetInt("selectedItem");
          // items_data must have an entry for every index stored under "selectedItem", or this
          // throws.

@@ -265,6 +265,8 @@ public class GameManager : MonoBehaviour
                 }
                 break;
             case 3://HANDLE STAGES AND LEVELS START-STOP ANIMATION
+                // Past the last stage the max-level window stays and there is no stage to animate.
+                if (_currentStage >= totalStages) break;
 
                 if (firstLoadHome)
                 {

@@ -157,7 +157,7 @@ public class LevelEngine : MonoBehaviour {
 
 			mazeManagerScript = FirebaseDataManager.instance.GetComponent<mazeManager>();
 			// The level's own time plus 10 s for each point of the selected skin's first stat.
-			timeLimit = mazeManagerScript.levelTime + FirebaseDataManager.instance.stats[0] * 10;
+			currTimeLeft = timeLimit = mazeManagerScript.levelTime + FirebaseDataManager.instance.stats[0] * 10;
 
 			// A regular maze is built unless both conditions for the bonus level hold; only the
 			// bonus branch sets isBonusLevel, which LevelIntro uses to pick its texts.

@@ -53,6 +53,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {
