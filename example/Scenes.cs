@@ -51,6 +51,14 @@ public static class Scenes
     static Transform T(string name, Transform parent, bool active = true) => Make(name, parent, active).transform;
     static GameObject Win(string name, Transform parent, bool active = false) => Ui<Animation>(name, parent, active).gameObject;
     static UnityAction Hide(GameObject w, UnityAction then = null) => () => { w.SetActive(false); then?.Invoke(); };
+    // A window whose "BasicWindowOut" clip ends with it inactive, and a close button's listeners on it as the inspector wires them.
+    static GameObject OutWin(string name, Transform parent)
+    {
+        var w = Win(name, parent);
+        w.GetComponent<Animation>().AddClip(new AnimationClip { endsInactive = true }, "BasicWindowOut");
+        return w;
+    }
+    static UnityAction Close(GameManager gm, GameObject w, UnityAction then = null) => () => { gm.PlaySound(0); gm.CloseActivatedWindow(w); then?.Invoke(); };
     static Sprite S(string name) => new Sprite { name = name };
     static Sprite[] Sp(string name, int n) => Enumerable.Range(0, n).Select(i => S(name + i)).ToArray();
     static GameObject Prefab(GameObject g) { EngineHost.MakePrefab(g); return g; }
@@ -139,9 +147,9 @@ public static class Scenes
         var gm = go.AddComponent<GameManager>();
         var lm = gm.livesSys = go.AddComponent<LivesManager>();
         lm.livesText = Txt("LivesText", t);
-        var ul = lm.unlimitedLivesWindow = Win("UnlimitedLivesWindow", t);
+        var ul = lm.unlimitedLivesWindow = OutWin("UnlimitedLivesWindow", t);
         Txt("UnlimitedLivesText", ul.transform, "Unlimited lives for an hour!");
-        Btn("CloseUnlimited", ul.transform, Hide(ul, () => gm.NextChainAction(3)));
+        Btn("CloseUnlimited", ul.transform, Close(gm, ul, () => gm.NextChainAction(3)));
 
         var ss = gm.snapScrollStage = Ui<HorizontalScrollSnap>("StagesScroll", t);
         ss.gameObject.AddComponent<CanvasGroup>();
@@ -158,7 +166,7 @@ public static class Scenes
             var area = T("LevelsArea" + k, sr.transform, false);
             var snap = sr.snap = Ui<HorizontalScrollSnap>("LevelSnap" + k, area);
             var isc = snap.gameObject.AddComponent<ItemSizeController>();
-            var sb = Ui<Scrollbar>("LevelScrollbar" + k, area);
+            var sb = snap.scrollbar = Ui<Scrollbar>("LevelScrollbar" + k, area);
             typeof(ItemSizeController).GetField("sb", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(isc, sb);
             sb.onValueChanged.AddPersistentListener(v => isc.UpdateSizes());
             sr.dotsParent = T("Dots", snap.transform);
@@ -187,15 +195,15 @@ public static class Scenes
         Btn("SettingsButton", t, gm.SettingsButton);
         Btn("WatchAd", t, gm.ShowIncentivizedAd);
 
-        var lw = gm.livesWindow = Win("LivesWindow", t);
+        var lw = gm.livesWindow = OutWin("LivesWindow", t);
         Txt("LivesWindowText", lw.transform, "No lives left! Refill them for 500 coins?");
         Btn("BuyLives", lw.transform, gm.PurchaseLives);
-        Btn("CloseLives", lw.transform, Hide(lw, () => gm.ShowLevels(true)));
-        var rw = gm.rateWindow = Win("RateWindow", t);
+        Btn("CloseLives", lw.transform, Close(gm, lw, () => gm.ShowLevels(true)));
+        var rw = gm.rateWindow = OutWin("RateWindow", t);
         gm.rateTitleText = Txt("RateTitle", rw.transform);
         gm.rateMessageText = Txt("RateMessage", rw.transform);
-        Btn("RateYes", rw.transform, Hide(rw, gm.RateButtonYes));
-        Btn("RateNo", rw.transform, Hide(rw, gm.RateButtonNo));
+        Btn("RateYes", rw.transform, gm.RateButtonYes);
+        Btn("RateNo", rw.transform, gm.RateButtonNo);
         var mw = gm.maxLevelWindow = Win("MaxLevelWindow", t);
         Txt("MaxLevelText", mw.transform, "You finished every level!");
         var bw = gm.rewardBoosterWindow = Win("BoosterRewardWindow", t);
@@ -272,14 +280,14 @@ public static class Scenes
         co.button_space = S("Space");
 
         var ctl = Ui<ControlsWindow>("ControlsWindow");
-        var cp = Make("ControlsPanel", ctl.transform, false);
+        var cp = OutWin("ControlsPanel", ctl.transform);
         ctl.butts = new[] { Btn("TiltControls", cp.transform, () => ctl.SelectControls(true)), Btn("TouchControls", cp.transform, () => ctl.SelectControls(false)) };
         Txt("TiltText", ctl.butts[0].transform, "Select");
         Txt("TouchText", ctl.butts[1].transform, "Select");
-        ctl.closeButton = Btn("CloseControls", cp.transform, Hide(cp), false).gameObject;
+        ctl.closeButton = Btn("CloseControls", cp.transform, Close(gm, cp), false).gameObject;
 
         var bb = co.botbar_Controller = Ui<BotBar_Controller>("BotBar");
-        UnityAction[] open = { () => Shop_Controller.instance.OpenShopExternal(), () => cp.SetActive(true), () => { cw.SetActive(true); co.OpenOrClose(true); } };
+        UnityAction[] open = { () => Shop_Controller.instance.OpenShopExternal(), () => { gm.PlaySound(0); cp.SetActive(true); gm.ShowWindow(cp); }, () => { cw.SetActive(true); co.OpenOrClose(true); } };
         string[] names = { "ShopButton", "ControlsButton", "OpenCollection" };
         bb.notifications = Enumerable.Range(0, 3).Select(i => Txt("Badge" + i, Btn(names[i], bb.transform, open[i]).transform, "!", false).gameObject).ToArray();
 
@@ -387,7 +395,7 @@ public static class Scenes
         Txt("TutorialText", tu.transform, "Drag to roll the ball and find the exit!");
         Btn("TutorialOk", tu.transform, Hide(tu, () => le.ContinueTutorial(0)));
 
-        var cw = le.continueWindow = Win("ContinueWindow", u);
+        var cw = le.continueWindow = OutWin("ContinueWindow", u);
         le.continueTitleText = Txt("ContinueTitle", cw.transform);
         le.continueMessageText = Txt("ContinueMessage", cw.transform);
         var bar = le.continueBarTimer = Ui<Scrollbar>("ContinueBar", cw.transform);
@@ -397,7 +405,7 @@ public static class Scenes
         le.continueCoinsButton = yes.gameObject;
         le.continueCostText = Txt("ContinueCost", yes.transform);
         le.continueVideoButton = Btn("ContinueVideo", cw.transform, () => le.ContinueButton(true), false).gameObject;
-        Btn("ContinueNo", cw.transform, () => { le.ContinueButton(false); cw.SetActive(false); });
+        Btn("ContinueNo", cw.transform, () => le.ContinueButton(false));
         var fw = le.failedWindow = Make("FailedWindow", u, false);
         le.lostLifeText = Txt("LostLifeText", fw.transform);
         le.brokenHeartImage = Ui<Image>("BrokenHeart", fw.transform);

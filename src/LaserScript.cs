@@ -11,11 +11,12 @@ public class LaserScript : MonoBehaviour
     float startScale;
     /// <summary>
     /// The laser's audio source is registered in Awake so the settings volume can reach it. This
-    /// needs Settings_Controller.instance to exist beforehand.
+    /// needs Settings_Controller.instance to exist beforehand. It takes the current volume at once.
     /// </summary>
     void Awake()
     {
         Settings_Controller.instance.laserSounds.Add(Laser.GetComponentInChildren<AudioSource>());
+        Settings_Controller.instance.SetVolume(Settings_Controller.instance.sounds);
     }
     void Start()
     {

@@ -48,6 +48,9 @@ public class HomeJobs
 		(string, bool) Page(int p) { g.Do("send LevelSnap2 GoToScreen " + p); return (Txt("DifficultyText2"), Get<Button>("PlayButton2").interactable); }
 		Assert.Equal(("Completed", true), Page(0));
 		Assert.Equal(("<color=white>????</color>", false), Page(9));
+		g.Wait(0.1f);
+		var dots = Get<StageRefs>("Stage2").dotsParent;
+		Assert.True(((RectTransform)dots.GetChild(9)).sizeDelta.y > ((RectTransform)dots.GetChild(0)).sizeDelta.y);
 		Assert.Equal(("<color=yellow>Normal</color>", true), Page(2));
 	}
 
@@ -86,7 +89,7 @@ public class HomeJobs
 	[Fact]
 	public void J05_SettingsPauseQuitAndVolume()
 	{
-		using var g = new Game("Home");
+		using var g = new Game("Home", "currentLevel", 3);
 		g.Do("key Escape");
 		Assert.Equal((true, true, false), (On("SettingsWindow"), Settings_Controller.instance.gamePaused, On("QuitWindow")));
 		g.Do("key Escape", "send Volume value 0.5", "send GameManager PlaySound 2");
@@ -96,6 +99,8 @@ public class HomeJobs
 		Assert.False(On("SettingsWindow") || On("QuitWindow") || Settings_Controller.instance.gamePaused);
 		g.Do("click SettingsButton", "click OpenQuit", "click QuitButton");
 		Assert.True(Application.quitRequested);
+		g.Do("click PlayButton", "click PlayLevel", "wait 3");
+		Assert.Equal(0.5f, Get<AudioSource>("Beam").volume);
 	}
 
 	[Fact]
@@ -146,6 +151,10 @@ public class HomeJobs
 		g.Do("send GameManager HideWindow RateWindow", "send GameManager CloseActivatedWindow LivesWindow");
 		Assert.Equal(("BasicWindowOut", "BasicWindowOut"), (Get<Animation>("RateWindow").lastPlayed, Get<Animation>("LivesWindow").lastPlayed));
 		var sounds = Interscene_Sounds_Controller.instance;
+		g.Do("click ControlsButton", "click TiltControls");
+		int clicks = sounds.sounds[0].playCount;
+		g.Do("click CloseControls");
+		Assert.Equal((false, "BasicWindowOut", clicks + 1), (On("ControlsPanel"), Get<Animation>("ControlsPanel").lastPlayed, sounds.sounds[0].playCount));
 		g.Do("click DebugReload", "wait 0.1", "send GameManager PlaySound 1");
 		Assert.Equal((sounds, 1, true), (Interscene_Sounds_Controller.instance, EngineHost.AllObjects().Count(o => o.name == "Sounds"), sounds.sounds[1].isPlaying));
 		g.Do("click WatchAd");

@@ -103,7 +103,7 @@ public class LevelJobs
 		g.Do("click ShopClose", "wait 7.9");
 		Assert.False(On("FailedWindow"));
 		g.Do("wait 1.4");
-		Assert.Equal((true, "You lost a life", "BrokenHeart", 100), (On("FailedWindow"), Txt("LostLifeText"), Get<Image>("BrokenHeart").sprite.name, Pref("coins")));
+		Assert.Equal((true, false, "You lost a life", "BrokenHeart", 100), (On("FailedWindow"), On("ContinueWindow"), Txt("LostLifeText"), Get<Image>("BrokenHeart").sprite.name, Pref("coins")));
 		Assert.True(g.Logged("Analytics: Level_Quit Level=1"));
 	}
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's legacy Animation, AnimationClip and AnimationState (nothing animates): records the clips played.
+// Stand-in for the Unity engine's legacy Animation, AnimationClip and AnimationState (nothing animates): records the clips played;
+// a clip added under a name that keys its object's active flag off leaves the object inactive when played.
 using System;
 using System.Collections.Generic;
 
@@ -8,15 +9,19 @@ namespace UnityEngine
     {
         public string lastPlayed;
         public int playCount;
-        public readonly List<string> clips = new();
         readonly List<AnimationState> states = new();
         public bool isPlaying { get; private set; }
 
         public bool Play() => Play("default");
-        public bool Play(string animation) { lastPlayed = animation; playCount++; isPlaying = true; return true; }
+        public bool Play(string animation)
+        {
+            lastPlayed = animation; playCount++; isPlaying = true;
+            if (states.Find(x => x.name == animation)?.clip?.endsInactive == true) gameObject.SetActive(false);
+            return true;
+        }
         public void Stop() => isPlaying = false;
-        public void AddClip(AnimationClip clip, string newName) { if (!clips.Contains(newName)) clips.Add(newName); }
-        public void RemoveClip(string clipName) => clips.Remove(clipName);
+        public void AddClip(AnimationClip clip, string newName) => this[newName].clip = clip;
+        public void RemoveClip(string clipName) => states.RemoveAll(x => x.name == clipName);
 
         public AnimationState this[string name]
         {
@@ -29,12 +34,16 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationClip : Object { }
+    public class AnimationClip : Object
+    {
+        public bool endsInactive;
+    }
 
     [Serializable]
     public class AnimationState
     {
         public string name;
         public float speed = 1;
+        public AnimationClip clip;
     }
 }
