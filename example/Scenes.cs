@@ -211,7 +211,7 @@ public static class Scenes
         for (int i = 0; i < 3; i++) Ui<Image>("Icon" + i, icons);
         gm.boosterRewardTitle = Txt("BoosterRewardTitle", bw.transform);
         gm.boosterRewardText = Txt("BoosterRewardText", bw.transform);
-        Btn("CollectBoosterReward", bw.transform, Hide(bw, gm.CollectBoosterReward));
+        Btn("CollectBoosterReward", bw.transform, Hide(bw, () => { gm.CollectBoosterReward(); gm.ShowLevels(true); }));
         // Shown by its animation alone, so it stays active; only its collect button starts hidden.
         var dw = gm.dailyRewardWindow = Win("DailyRewardWindow", t, true);
         dw.AddComponent<AudioSource>();

@@ -76,7 +76,7 @@ using UnityEngine.UI;
      /// child count.
      /// </summary>
      private void Init() {
-         inited = false;
+         inited = true;
 
          totalChilds = items_Parent.childCount;
 
@@ -105,9 +105,9 @@ using UnityEngine.UI;
          {
              int inverseNumber = maxChild - 1 - i;
 
-             // Names count up from the topmost shown child; with 10 children and 3 unlocked, child
-             // 9 becomes "Item (3)".
-             items_Parent.GetChild(inverseNumber).gameObject.name = "Item (" +(inverseNumber-(maxChild - unlockedItems) + 1) + ")";
+             // Names count up from the topmost shown child, as RenameItems does; with 10 children and
+             // 3 unlocked, child 9 becomes "Item (4)".
+             items_Parent.GetChild(inverseNumber).gameObject.name = "Item (" +(inverseNumber-(maxChild - maxChilds) + 1) + ")";
              items_Parent.GetChild(inverseNumber).gameObject.SetActive(true);
              items_Parent.GetChild(inverseNumber).GetChild(2).GetChild(0).GetChild(1).GetComponent<Text>().text = (items_data[i].stats[0] * 10).ToString() + "s";
              items_Parent.GetChild(inverseNumber).GetChild(2).GetChild(1).GetChild(1).GetComponent<Text>().text = (items_data[i].stats[1] + 5).ToString();
@@ -178,17 +178,18 @@ using UnityEngine.UI;
 
              selectedItem = itemNumber;
              PlayerPrefs.SetInt("selectedItem", itemNumber);
+             FirebaseDataManager.instance.stats = items_data[itemNumber].stats;
              ApplyTexture();
          }
          else
          {
-             items_Parent.GetChild(getInverseChildIndex(itemNumber)).GetChild(3).GetChild(1).GetComponent<Image>().enabled = false;
-             Debug.Log("Disabled");
              currentCoins = PlayerPrefs.GetInt("coins");
              // Only coins are checked here; fragments were checked when the button was made
              // interactable.
              if (currentCoins >= items_data[itemNumber].req_gold)
              {
+                 items_Parent.GetChild(getInverseChildIndex(itemNumber)).GetChild(3).GetChild(1).GetComponent<Image>().enabled = false;
+                 Debug.Log("Disabled");
                  unlockedItems++;
                  PlayerPrefs.SetInt("unlockedItems", unlockedItems);
 

@@ -246,14 +246,15 @@ public class GameManager : MonoBehaviour
                 else { NextChainAction(2); }
                 break;
             case 1://ARTEFACT REWARD
-                // With no artefacts the chain stops here, because step 2 is only scheduled inside
-                // this branch.
+                // The level's coins, with the skin's bonus, are credited here; with none the chain
+                // goes straight on to step 2.
                 if (LevelEngine.Artefacts > 0)
                 { //if there are artefacts to give
                     rewardGiver.GetReward(0, LevelEngine.Artefacts, 1.5f);
                     LevelEngine.Artefacts = 0;
                     StartCoroutine(WaitForNextChainAction(2, 1f));
                 }
+                else { NextChainAction(2); }
                 break;
             case 2://CHECK FOR PRIORITY INTERRUPTS
                 // Short-circuit evaluation shows at most one popup per visit, in priority order:
@@ -429,8 +430,8 @@ public class GameManager : MonoBehaviour
         }
         else if (daysPassed == 1)
         {
-            // Day 1 waits for the booster animation. Days 3 and 5 start it in parallel, so
-            // daysPassed may already be incremented when it reads the key.
+            // Days 1, 3 and 5 wait for the booster animation, which reads daysPassed before it
+            // is incremented below.
             yield return GiveDailyRewardsBooster(0);
         }
         else if (daysPassed == 2)
@@ -439,7 +440,7 @@ public class GameManager : MonoBehaviour
         }
         else if (daysPassed == 3)
         {
-            StartCoroutine(GiveDailyRewardsBooster(1));
+            yield return GiveDailyRewardsBooster(1);
         }
         else if (daysPassed == 4)
         {
@@ -447,7 +448,7 @@ public class GameManager : MonoBehaviour
         }
         else if (daysPassed == 5)
         {
-            StartCoroutine(GiveDailyRewardsBooster(2));
+            yield return GiveDailyRewardsBooster(2);
         }
         else if (daysPassed == 6)
         {
@@ -589,7 +590,7 @@ public class GameManager : MonoBehaviour
             if (rewardDay < _currentLevel)
             {
                 rewardBoosterWindow.SetActive(true);
-                ShowHideLevels(false);
+                ShowLevels(false);
                 if (_currentLevel == 2)
                 {
                     boosterRewardIconsParent.transform.GetChild(0).GetComponent<Image>().sprite = boosterSprites[0];

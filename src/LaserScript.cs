@@ -55,10 +55,10 @@ public class LaserScript : MonoBehaviour
                     currScale = Vector3.Distance(transform.position, hit.transform.position) * 2;
                 }
             }
-            // The extra 0.25 is drawn only while animating. The loop ends when the measured scale
-            // exactly equals startScale.
+            // The extra 0.25 is drawn only while animating. The loop ends once the beam reaches at
+            // least startScale again, also when what it first hit is gone or has moved away.
             Laser.localScale = new Vector3(0.1f, 0.25f + currScale, 0.1f);
-            if (currScale == startScale)
+            if (currScale >= startScale)
             {
                 laserEnabled = false;
             }

@@ -15,8 +15,6 @@ public class LevelController : MonoBehaviour
 
     void Awake()
     {
-        // All saved player data is wiped each time a level is built here.
-        PlayerPrefs.DeleteAll();
         mazeManager mazy = GetComponent<mazeManager>();
         int tmp = lvlData.ob.Length;
         // Each ob entry i holds positions for prefab itemTypes[i]. Here x and z give the position
@@ -45,7 +43,7 @@ public class LevelController : MonoBehaviour
 
     public void BuildLevel()
     {
-        // Rebuilding calls Awake again, which also clears PlayerPrefs again.
+        // Rebuilding calls Awake again.
         Awake();
     }
 }

@@ -159,9 +159,9 @@ public class LevelEngine : MonoBehaviour {
 			// The level's own time plus 10 s for each point of the selected skin's first stat.
 			currTimeLeft = timeLimit = mazeManagerScript.levelTime + FirebaseDataManager.instance.stats[0] * 10;
 
-			// A regular maze is built unless both conditions for the bonus level hold; only the
-			// bonus branch sets isBonusLevel, which LevelIntro uses to pick its texts.
-			if(currentLevel != FirebaseDataManager.instance.GetLevelBonusLevel() % 10 || currentLevel < 300) {
+			// From level 300 on, a level whose last digit matches the bonus setting's is the bonus
+			// level; only the bonus branch sets isBonusLevel, which LevelIntro uses to pick its texts.
+			if(currentLevel % 10 != FirebaseDataManager.instance.GetLevelBonusLevel() % 10 || currentLevel < 300) {
 				mazeManagerScript.createMaze(0, true);
 			} else {
 				mazeManagerScript.CreateBonusLevel();
@@ -553,6 +553,8 @@ public class LevelEngine : MonoBehaviour {
 
 	public void ContinueButton(bool accept) {
 		StopAllCoroutines();
+		// The damage grace period stopped above runs again, so damage is taken again after it.
+		StartCoroutine(DamageTimeRate());
 
 		continueTime = 0;
 		continueBarTimer.size = 1;
@@ -688,8 +690,6 @@ public class LevelEngine : MonoBehaviour {
 		if(PlayerPrefs.GetInt("currentLevel") == currentLevel) {
 			PlayerPrefs.SetInt("currentLevel", currentLevel + 1);
 		}
-
-		PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") + Artefacts);
 
 		if(ticTacBool) {
 			tictacSound.Stop();

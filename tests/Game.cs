@@ -63,6 +63,7 @@ public sealed class Game : IDisposable
 	{
 		EngineHost.Reset();
 		Console.SetOut(console);
+		SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
 		(LevelEngine.Artefacts, LevelEngine.LevelEnded, BoostersScript.enabledBoosters) = (0, false, new bool[3]);
 		AdinCube.Rewarded.SetReadyForTest(false);
 		AdinCube.Interstitial.SetReadyForTest(false);

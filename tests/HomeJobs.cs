@@ -67,6 +67,10 @@ public class HomeJobs
 		g.Do("click RateYes", "wait 1.1");
 		Assert.Equal((103, 1, 1), (Pref("coins"), Get<Animation>("StagesScroll").playCount, Get<Animation>("Stage1").playCount));
 		Assert.True(g.Logged("OpenURL: market://details?id=") && g.Logged("Analytics: Rate Level=3 Response_Given=Yes"));
+		(LevelEngine.LevelEnded, LevelEngine.Artefacts) = (true, 0);
+		using var none = new Game("Home", "currentLevel", 3);
+		none.Wait(2.1f);
+		Assert.True(On("RateWindow"));
 	}
 
 	[Fact]
@@ -112,6 +116,7 @@ public class HomeJobs
 		g.Do("click SelectSkin1");
 		Assert.Equal((50, 0, 2, 1), (Pref("coins"), Pref("medals"), Pref("unlockedItems"), Pref("selectedItem")));
 		Assert.Equal(("Select", "Selected", "Skin1"), (Txt("SkinButton0"), Txt("SkinButton1"), Get<Collections_Controller>("Collections").ballMat.mainTexture.name));
+		Assert.Same(Get<Collections_Controller>("Collections").items_data[1].stats, FirebaseDataManager.instance.stats);
 		Assert.Equal((true, "Skin1"), (On("UnlockPopup"), Get<Image>("UnlockedSkin").sprite.name));
 		g.Do("click UnlockNew", "wait 1");
 		Assert.Equal((false, true, "   0/8", false), (On("UnlockPopup"), On("SkinButton2"), Txt("SkinButton2"), Get<Button>("SelectSkin2").interactable));

@@ -67,12 +67,19 @@ public class LevelJobs
 			g.Do("leave Laser", "wait 1.3", "touch NormalObstacle", "wait 0.6");
 			Assert.Equal(("3", 1f, 1f), (Txt("RespawnsText"), Engine.difficulty.currentLaserHits, Engine.difficulty.currentObstacles));
 		}
+		using (var g = Play(5)) // the beam first ends at a coin, which is picked up
+		{
+			var beam = Obj("Beam").transform;
+			float len = beam.localScale.y;
+			g.Do("touch Artefact#1", "touch Laser", "leave Laser", "wait 0.1");
+			Assert.Equal(len, beam.localScale.y);
+		}
 	}
 
 	[Fact]
 	public void J12_HitsRespawnAtTheCheckpointUntilNoneLeft()
 	{
-		using var g = Play(19);
+		using var g = Play(19, "coins", 300);
 		g.Do("touch CheckPoint", "touch NormalObstacle", "touch NormalObstacle", "wait 0.6");
 		Assert.Equal(("4", false), (Txt("RespawnsText"), Engine.playerMovement.enabled));
 		g.Wait(0.5f);
@@ -83,6 +90,8 @@ public class LevelJobs
 		Assert.Equal(("0", false), (Txt("RespawnsText"), On("ContinueWindow")));
 		g.Do("touch NormalObstacle", "wait 0.6");
 		Assert.Equal("Out of respawns", Txt("ContinueTitle"));
+		g.Do("click ContinueYes", "wait 4.1", "touch NormalObstacle", "wait 0.6"); // continued within the hit's grace time
+		Assert.Equal("2", Txt("RespawnsText"));
 	}
 
 	[Fact]
@@ -117,7 +126,7 @@ public class LevelJobs
 		for (int i = 0; i < 5; i++) g.Do("touch Artefact#" + i);
 		g.Do("touch End");
 		Assert.Equal(("Level 7 Completed", "10", true), (Txt("LevelDoneText"), Txt("LivesText"), LevelEngine.LevelEnded));
-		Assert.Equal((7, 5, 1, 0), (Pref("currentLevel"), Pref("coins"), Pref("skillLevel"), Pref("restarts")));
+		Assert.Equal((7, 0, 1, 0), (Pref("currentLevel"), Pref("coins"), Pref("skillLevel"), Pref("restarts")));
 		Assert.True(g.Logged("Level_Done Level=6 Time_Left=85 Collected_Coins=5"));
 		g.Do("click LoadHome", "wait 4.5");
 		Assert.Equal((true, "5"), (On("LevelDoneWindow"), Txt("EndLevelCoinsText")));
@@ -125,6 +134,8 @@ public class LevelJobs
 		Assert.Equal(("6", "+20% coins bonus", 6, true), (Txt("EndLevelCoinsText"), Txt("CoinsBonusText"), LevelEngine.Artefacts, On("TapToContinue")));
 		g.Do("click LoadHome", "wait 0.4");
 		Assert.Equal(("Home", true), (g.Scene, g.Logged("interstitial shown")));
+		g.Wait(4); // the home chain credits the coins with the bonus, once
+		Assert.Equal(6, Pref("coins"));
 	}
 
 	[Fact]

@@ -47,7 +47,7 @@ public class OtherJobs
 		});
 		EngineHost.Load("Controller");
 		var coin = Tagged("Artefact").Single().transform;
-		Assert.Equal((false, "(3.0, 0.0, 5.0)", 90), (PlayerPrefs.HasKey("coins"), coin.position.ToString(), Mathf.RoundToInt(coin.eulerAngles.y)));
+		Assert.Equal((5, "(3.0, 0.0, 5.0)", 90), (Pref("coins"), coin.position.ToString(), Mathf.RoundToInt(coin.eulerAngles.y)));
 		string first = Walls();
 		Assert.Equal(7 * 9 - (2 * 12 - 1) - 2, Tagged("mazeElement").Length);
 		Get<LevelController>("Controller").BuildLevel();

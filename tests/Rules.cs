@@ -154,6 +154,12 @@ public class Rules
 			Assert.All(Enumerable.Range(0, 6), i => Assert.True(On("SkinButton" + i)));
 			Assert.Equal(("Selected", "Select", false), (Txt("SkinButton0"), Txt("SkinButton5"), On("Badge2")));
 		}
+		using (var g = new Game("Home", "unlockedItems", 2))
+		{
+			SmartLocalization.LanguageManager.Instance.ChangeLanguage("es-ES"); // as a level in Spanish leaves it
+			g.Do("click OpenCollection", "click SelectSkin1", "click CloseCollection", "click OpenCollection");
+			Assert.Equal(("Elegir", "Elegido"), (Txt("SkinButton0"), Txt("SkinButton1")));
+		}
 	}
 
 	[Fact]
