@@ -58,19 +58,23 @@ public class HomeJobs
 	public void J03_HomeChainAfterAWonLevel()
 	{
 		(LevelEngine.LevelEnded, LevelEngine.Artefacts) = (true, 3);
-		using var g = new Game("Home", "currentLevel", 3);
-		g.Wait(1);
-		Assert.True(On("PrixieText"));
-		g.Wait(2.6f);
-		Assert.Equal((false, "3", true, "Enjoying the game?"), (On("PrixieText"), Txt("CoinsText"), On("RateWindow"), Txt("RateTitle")));
-		Assert.Equal(0, Get<Animation>("StagesScroll").playCount);
-		g.Do("click RateYes", "wait 1.1");
-		Assert.Equal((103, 1, 1), (Pref("coins"), Get<Animation>("StagesScroll").playCount, Get<Animation>("Stage1").playCount));
-		Assert.True(g.Logged("OpenURL: market://details?id=") && g.Logged("Analytics: Rate Level=3 Response_Given=Yes"));
-		(LevelEngine.LevelEnded, LevelEngine.Artefacts) = (true, 0);
-		using var none = new Game("Home", "currentLevel", 3);
-		none.Wait(2.1f);
-		Assert.True(On("RateWindow"));
+		using (var g = new Game("Home", "currentLevel", 3))
+		{
+			g.Wait(1);
+			Assert.True(On("PrixieText"));
+			g.Wait(2.6f);
+			Assert.Equal((false, "3", true, "Enjoying the game?"), (On("PrixieText"), Txt("CoinsText"), On("RateWindow"), Txt("RateTitle")));
+			Assert.Equal(0, Get<Animation>("StagesScroll").playCount);
+			g.Do("click RateYes", "wait 1.1");
+			Assert.Equal((103, 1, 1), (Pref("coins"), Get<Animation>("StagesScroll").playCount, Get<Animation>("Stage1").playCount));
+			Assert.True(g.Logged("OpenURL: market://details?id=") && g.Logged("Analytics: Rate Level=3 Response_Given=Yes"));
+		}
+		(LevelEngine.LevelEnded, LevelEngine.Artefacts) = (true, 0); // no coins: the chain still goes on
+		using (var g = new Game("Home", "currentLevel", 3))
+		{
+			g.Wait(2.1f);
+			Assert.True(On("RateWindow"));
+		}
 	}
 
 	[Fact]
