@@ -20,7 +20,7 @@ public class ItemSizeController : MonoBehaviour {
     /// </summary>
     public void UpdateSizes()
     {
-        float val = sb.value * 1;
+        float val = sb.value;
         for (int i = 0; i < 10; i++)
         {
             float newSize = (1 - (Mathf.Abs(val - (i * 0.11f)))) * heightValue ;

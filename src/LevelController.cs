@@ -16,15 +16,13 @@ public class LevelController : MonoBehaviour
     void Awake()
     {
         mazeManager mazy = GetComponent<mazeManager>();
-        int tmp = lvlData.ob.Length;
         // Each ob entry i holds positions for prefab itemTypes[i]. Here x and z give the position
         // and y gives the Y rotation.
-        for (int i = 0; i < tmp; i++)
+        for (int i = 0; i < lvlData.ob.Length; i++)
         {
             if (lvlData.ob[i].pr != null)
             {
-                int tmp2 = lvlData.ob[i].pr.Length;
-                for (int j = 0; j < tmp2; j++)
+                for (int j = 0; j < lvlData.ob[i].pr.Length; j++)
                 {
                     GameObject ob;
                     ob = Instantiate(itemTypes[i]);

@@ -11,7 +11,7 @@ public class LevelEditor : MonoBehaviour
     {
         FirebaseDataManager firebaseDataManager = GetComponent<FirebaseDataManager>();
         // Reads the file that SaveForResources writes, so a save must have happened first.
-        firebaseDataManager.SetAllLevelsFromJson(File.ReadAllText(Application.persistentDataPath + "/LevelsRes.json").ToString());
+        firebaseDataManager.SetAllLevelsFromJson(File.ReadAllText(Application.persistentDataPath + "/LevelsRes.json"));
     }
 
     public void SaveLevelsToJson()
@@ -73,7 +73,7 @@ public class LevelEditor : MonoBehaviour
                 // Packs the rounded x position, the y rotation angle and the rounded z position
                 // into one Vector3. Height is not stored, and y here holds degrees, not a
                 // position.
-                lvlData.ob[i].pr[j] = new Vector3(Mathf.RoundToInt(currentObj[j].transform.position.x), Mathf.RoundToInt(currentObj[j].transform.eulerAngles.y), (int)Mathf.RoundToInt(currentObj[j].transform.position.z));
+                lvlData.ob[i].pr[j] = new Vector3(Mathf.RoundToInt(currentObj[j].transform.position.x), Mathf.RoundToInt(currentObj[j].transform.eulerAngles.y), Mathf.RoundToInt(currentObj[j].transform.position.z));
             }
         }
 

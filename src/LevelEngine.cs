@@ -869,14 +869,14 @@ public class LevelEngine : MonoBehaviour {
 					//Creates the start object
 					currPos.Set(-2 + i, 0, -2 + j);
 
-					GameObject g = (GameObject)Instantiate(objectsArr[UnityEngine.Random.Range(0, objArrLength)], startObject);
+					GameObject g = Instantiate(objectsArr[UnityEngine.Random.Range(0, objArrLength)], startObject);
 					g.transform.localPosition = currPos;
 					g.transform.rotation = Quaternion.Euler(-90, 0, 0);
 
 					//Creates the end object
 					currPos.Set(2 - i, 0, 2 - j);
 
-					g = (GameObject)Instantiate(objectsArr[UnityEngine.Random.Range(0, objArrLength)], endObject);
+					g = Instantiate(objectsArr[UnityEngine.Random.Range(0, objArrLength)], endObject);
 					g.transform.localPosition = currPos;
 					g.transform.rotation = Quaternion.Euler(-90, 0, 0);
 
