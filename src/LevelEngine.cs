@@ -416,11 +416,11 @@ public class LevelEngine : MonoBehaviour {
 
 	private IEnumerator FadeInMusic() {
 
-		AudioSource sourc = Camera.main.GetComponent<AudioSource>();
+		AudioSource source = Camera.main.GetComponent<AudioSource>();
 
-		float originalVolume = sourc.volume;
-		sourc.volume = originalVolume * 0.3f;
-		sourc.Play();
+		float originalVolume = source.volume;
+		source.volume = originalVolume * 0.3f;
+		source.Play();
 
 		// GetReady has already lowered this source to 0.3, so originalVolume is that lowered
 		// level. Starting at t = 0.9 begins the fade at 30% of it, and it reaches full after about
@@ -431,7 +431,7 @@ public class LevelEngine : MonoBehaviour {
 			if (t > 3) {
 				t = 3;
 			}
-			sourc.volume = originalVolume * (t / 3);
+			source.volume = originalVolume * (t / 3);
 
 			yield return null;
 		}
